@@ -174,14 +174,17 @@ namespace PicasaActionUI
                         // then by Name.
                         this.SelectCurrentAlbum();
                     }
-                } catch { }
+                } catch {
+                    // The service could not be asked, or its answer could not be read.
+                    MessageBox.Show(Properties.Resources.String_LoginFailed);
+                }
             } else {
                 // When cancel was pressed in authentification dialog
                 MessageBox.Show(Properties.Resources.String_LoginFailed);
             }
 
             // This is raised after every login attempt, including a cancel, a failed check, or an
-            // exception swallowed above.
+            // error caught above.
             if (this.SettingsValueChanged != null) {
                 this.SettingsValueChanged(this, EventArgs.Empty);
             }
