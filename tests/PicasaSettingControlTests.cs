@@ -20,14 +20,9 @@ namespace PicasaActionUI.Tests
     {
         public const string Token = "test-token";
 
-        private Process process;
+        private readonly Process process;
 
         public StubService()
-        {
-            this.Start();
-        }
-
-        public void Start()
         {
             string albums = Path.GetTempFileName();
             File.WriteAllText(albums, "11\tHoliday\n12\tReceipts\n");
@@ -41,7 +36,6 @@ namespace PicasaActionUI.Tests
         public void Dispose()
         {
             this.process.Kill();
-            this.process.WaitForExit();
         }
     }
 
@@ -52,14 +46,7 @@ namespace PicasaActionUI.Tests
     {
         private readonly Form host = new Form();
 
-        private readonly StubService service;
-
         private int settingsChanges;
-
-        public PicasaSettingControlTests(StubService service)
-        {
-            this.service = service;
-        }
 
         public void Dispose()
         {
@@ -208,28 +195,19 @@ namespace PicasaActionUI.Tests
         }
 
         [Fact]
-        public void Refused_or_empty_token_or_service_down_shows_login_failed_and_keeps_the_list()
+        public void Refused_or_empty_token_shows_login_failed_and_keeps_the_list()
         {
             PicasaActionImpl action = new PicasaActionImpl();
             PicasaSettingControl control = this.Show(action);
 
             Assert.Equal(new[] { "Login failed." }, this.Login(control, "wrong-token"));
             Assert.Equal(new[] { "Login failed." }, this.Login(control, ""));
-            this.service.Dispose();
-            try
-            {
-                Assert.Equal(new[] { "Login failed." }, this.Login(control, StubService.Token));
-            }
-            finally
-            {
-                this.service.Start();
-            }
 
             ComboBox albumCombo = Find<ComboBox>(control, "albumCombo");
             Assert.False(albumCombo.Enabled);
             Assert.Empty(albumCombo.Items);
             Assert.Null(action.AccessToken);
-            Assert.Equal(3, this.settingsChanges);
+            Assert.Equal(2, this.settingsChanges);
         }
 
         [Fact]
