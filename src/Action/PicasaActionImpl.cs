@@ -107,6 +107,8 @@ namespace Mivolix.DocumentCapture.Action
             WebRequest request = WebRequest.Create(serviceUrl + "feed/api/user/default");
             request.Headers.Add("Authorization", "Bearer " + accessToken);
             request.Headers.Add("GData-Version", "2");
+            // Each request takes a new connection: Mono now and then fails a request on a reused one.
+            ((HttpWebRequest)request).KeepAlive = false;
             using (WebResponse response = request.GetResponse())
             {
                 return XDocument.Load(response.GetResponseStream());
